@@ -199,10 +199,10 @@ public class OpenEggManager
 	/// </summary>
 	public static void CreateDefaultCfg()
 	{
-		// Writes placeholder rows that carry the fields' default values.
+		// Writes placeholder rows that carry the fields' default values; the two price rows take types 0 and 1.
 		List<OpenEggPriceCfg> priceList = new List<OpenEggPriceCfg>();
 		priceList.Add(new OpenEggPriceCfg());
-		priceList.Add(new OpenEggPriceCfg());
+		priceList.Add(new OpenEggPriceCfg { type = 1 });
 		FileUtil.writeConfigToFile(OpenEggPriceCfgName, priceList, false);
 		
 		List<OpenEggItem> itemList = new List<OpenEggItem>();
