@@ -19,9 +19,10 @@ public class FileUtil
 	{
 		updateCallbacks[name] = onUpdate;
 		string path = Path.Combine(Application.streamingAssetsPath, name + ".json");
-		if (File.Exists(path) && File.ReadAllText(path).Trim().Length > 0)
+		string text = File.Exists(path) ? File.ReadAllText(path) : "";
+		if (text.Trim().Length > 0)
 		{
-			list = JsonSerializer.Deserialize<List<T>>(File.ReadAllText(path), options);
+			list = JsonSerializer.Deserialize<List<T>>(text, options);
 		}
 	}
 

@@ -320,8 +320,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public const float frame = 1f / 30;
-		public static float deltaTime = frame;
+		public const float deltaTime = 1f / 30;
 		public static float time;
 		internal static List<KeyValuePair<float, Action>> pending = new List<KeyValuePair<float, Action>>();
 
@@ -331,9 +330,9 @@ namespace UnityEngine
 		/// </summary>
 		public static void Pass(float seconds)
 		{
-			for (float end = time + seconds - frame / 2; time < end; )
+			for (float end = time + seconds - deltaTime / 2; time < end; )
 			{
-				time += frame;
+				time += deltaTime;
 				KeyValuePair<float, Action> due;
 				while ((due = pending.Find(p => p.Key <= time)).Value != null)
 				{

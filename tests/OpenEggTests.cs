@@ -154,6 +154,8 @@ public class OpenEggTests
 		Items.AddItem((int)ItemID.Jinbi, 280000);
 		Program.Open(OpenEggFrom.装备, 102, 1102, 30, false, OpenEggParam.OpenEggReason.升级物品);
 		Program.Press("super", 30);
+		Assert.True(Panel.getRewardResultPanel.activeSelf);
+		Assert.Equal("黄金战甲", Panel.petName.text);
 		Program.Press("reward-close", 0);
 		Assert.Equal(2, Items.GetItem(102).Level);
 		Assert.Equal("已成功升级黄金战甲", UIManager.instance.labTip.text);
