@@ -97,8 +97,8 @@ public class RewardPanelConfig
 				EggRewardUI.instance.objRewardShown = OpenEggManager.Instance.Inf.GetShowModel(
 					EggRewardUI.instance.from, mParam.itemId, rewardContiner);
 			}
-			// While fragments are missing, show the remainder and restore the buttons. At zero,
-			// PlayGetReward switches to the result panel once the tween finishes.
+			// While fragments are missing, show the remainder and restore the buttons. At zero or
+			// below, PlayGetReward switches to the result panel once the tween finishes.
 			if (EggRewardUI.instance.numOfNeed > 0)
 			{
 				advanceMessage.text = "还差" + EggRewardUI.instance.numOfNeed + "个碎片，即可获得";
@@ -210,11 +210,8 @@ public class EggRewardUI : MonoBehaviour
 			UIManager.instance.ShowPanel(EggRewardUI.Name, UIManager.instance.GetTopPanelZ() + 500);
 		var ui = UIManager.instance.GetPanel(EggRewardUI.Name).GetComponent<EggRewardUI>();
 
-		// The full Reset runs while numInTip holds its initial 5. OnNormalEgg raises it up to 9.
-		if (instance.numInTip==5)
-		{
-			instance.Reset(items.Count==1?true:false);
-		}
+		// The full Reset runs on every show, so nothing of the previous show's panels stays.
+		instance.Reset(items.Count==1?true:false);
 		instance.onCloseCallback = onCloseCallback;
 		
 		instance.isSuper = isSuper;
@@ -353,6 +350,11 @@ public class EggRewardUI : MonoBehaviour
 			
 			script.BindData(item);
 			script.gameObject.SetActive(false);
+		}
+		// Views left over from a larger earlier show are hidden.
+		for (int i = size; i < scripts.Count; i++)
+		{
+			scripts[i].gameObject.SetActive(false);
 		}
 		
 		//根据显隐状态来更改隐藏的显示部分 -- 显示部分是指：箭头，取消按钮，确定按钮。。。
@@ -602,7 +604,7 @@ public class EggRewardUI : MonoBehaviour
 		{
 			OpenEggManager.Instance.Inf.PlayOneShot();
 			// The nextId > 0 check excludes the single-reward value -1.
-			if (nextId > 0 && nextId < scripts.Count)
+			if (nextId > 0 && nextId < size)
 			{
 				scripts[nextId].ShowAnima(center, endPos[nextId], startSpeed, startAccelerate, 0.05f);
 				nextId++;
@@ -625,9 +627,9 @@ public class EggRewardUI : MonoBehaviour
 	{
 		Debug.LogError(numOfNeed + "__" + mParam.isOnlyOnce);
 
-		// Runs when advanceTween finishes. With nothing missing, it switches to the result panel
-		// and marks the show so closing performs the exchange.
-		if (numOfNeed == 0 || mParam.isOnlyOnce)
+		// Runs when advanceTween finishes. With nothing missing, or more held than needed, it switches
+		// to the result panel and marks the show so closing performs the exchange.
+		if (numOfNeed <= 0 || mParam.isOnlyOnce)
 		{
 			closeAfterAnima = true;
 

@@ -376,9 +376,8 @@ public class OpenEggUI : MonoBehaviour
         else
         {
             payConfig = configSuper;
-            // The list returned by getItems is padded in place, so if it is shared the padding
-            // persists.
-            random = OpenEggManager.Instance.GetOpenEggItem(mOpenEggFrom, mParam.itemId).getItems();
+            // getItems returns the stored list, so a copy is padded and the stored row keeps its size.
+            random = new List<Item>(OpenEggManager.Instance.GetOpenEggItem(mOpenEggFrom, mParam.itemId).getItems());
             length = random.Count;
             // Pads the draw to ten items with single fragments inserted at random positions; a
             // list already at ten or more gets none.

@@ -116,9 +116,11 @@ public class OpenEggTests
 	public void AdvancedEggFliesInTenRewardsAndCountsMissingFragments()
 	{
 		Program.Open(OpenEggFrom.炮台, 101, 1101, 30, false, OpenEggParam.OpenEggReason.解锁物品);
+		List<Item> row = OpenEggManager.Instance.GetOpenEggItem(OpenEggFrom.炮台, 101).items;
 		Program.Press("super", 30);
 
 		Assert.Equal(160000, Items.GetItem(ItemID.Jinbi).Count);
+		Assert.Equal(3, row.Count);
 		// 2 fragments in the row, and 7 more pad its 3 rewards to 10.
 		Assert.Equal(29, Items.GetItem(1101).Count);
 		Assert.Equal(1, OpenEggManager.Instance.GetCursor(OpenEggFrom.炮台, 101));
@@ -168,6 +170,31 @@ public class OpenEggTests
 		Program.Press("reward-close", 0);
 		Assert.True(result);
 		Assert.Equal(2, Items.GetItem(102).Level);
+	}
+
+	[Fact]
+	public void LaterShowsHideLeftOverViewsAndMoreFragmentsThanNeededReachTheResult()
+	{
+		Program.Open(OpenEggFrom.炮台, 101, 1101, 30, false, OpenEggParam.OpenEggReason.解锁物品);
+		List<Item> row = OpenEggManager.Instance.GetOpenEggItem(OpenEggFrom.炮台, 101).items;
+		for (int i = 0; i < 8; i++)
+		{
+			row.Add(Items.CloneItem(201, 1));
+		}
+		UIManager.instance.GetPanel(EggRewardUI.Name).GetComponent<EggRewardUI>().endPos.Add(Vector3.zero);
+		Program.Press("super", 30);
+		Program.Press("reward-close", 0);
+		Items.AddItem((int)ItemID.Jinbi, 200000);
+
+		// The next row brings 3 + 7 fragments: 32 held of 30.
+		Program.Open(OpenEggFrom.炮台, 101, 1101, 30, false, OpenEggParam.OpenEggReason.解锁物品);
+		Program.Press("super", 30);
+		Transform views = EggRewardUI.instance.rewardContainer;
+		Assert.False(views.GetChild(10).gameObject.activeSelf);
+		Assert.True(Panel.getRewardResultPanel.activeSelf);
+
+		Program.Press("reward-normal", 30);
+		Assert.False(views.GetChild(1).gameObject.activeSelf);
 	}
 
 	[Fact]
