@@ -4,11 +4,9 @@
 public enum ItemID
 {
 	NONE = 0,
-	Zuanshi = 1,// 钻石
-	Jinbi = 2,// 金币
+	Diamond = 1,// 钻石
+	Coin = 2,// 金币
 	ConstPrice = 3,// price 为开蛋所用的支付配置ID
-	Diamond = Zuanshi,
-	Coin = Jinbi,
 }
 
 /// <summary>

@@ -149,7 +149,7 @@ public class OpenEggUI : MonoBehaviour
         {
             configNormal.priceInMoney = mPrice.normalPrice.Count;
         }
-        else if (mPrice.normalPrice.itemId == (int)ItemID.Jinbi)
+        else if (mPrice.normalPrice.itemId == (int)ItemID.Coin)
         {
             configNormal.priceInCoin = mPrice.normalPrice.Count;
             // priceInLess holds the currency amount to buy through PaymentManager when the balance
@@ -166,7 +166,7 @@ public class OpenEggUI : MonoBehaviour
         {
             configSuper.priceInMoney = mPrice.superPrice.Count;
         }
-        else if (mPrice.superPrice.itemId == (int)ItemID.Jinbi)
+        else if (mPrice.superPrice.itemId == (int)ItemID.Coin)
         {
             configSuper.priceInCoin = mPrice.superPrice.Count;
             configSuper.priceInLess = mPrice.superPrice.Count;
@@ -189,14 +189,14 @@ public class OpenEggUI : MonoBehaviour
             ui.rlPay1.SetActive(true);
             ui.rlPayNormal.SetActive(false);
             ui.labPrice.text = "" + payItem.priceInCoin;
-            ui.spCurrency.spriteName = ItemManager.instance.GetItem(ItemID.Jinbi).spriteName;
+            ui.spCurrency.spriteName = ItemManager.instance.GetItem(ItemID.Coin).spriteName;
         }
         else if (payItem.priceInDiamond > 0)
         {
             ui.rlPay1.SetActive(true);
             ui.rlPayNormal.SetActive(false);
             ui.labPrice.text = "" + payItem.priceInDiamond;
-            ui.spCurrency.spriteName = ItemManager.instance.GetItem(ItemID.Zuanshi).spriteName;
+            ui.spCurrency.spriteName = ItemManager.instance.GetItem(ItemID.Diamond).spriteName;
         }
         else
         {
@@ -286,15 +286,15 @@ public class OpenEggUI : MonoBehaviour
         ItemID itemType = ItemID.NONE;
         if (paySlot.priceInCoin > 0)
         {
-            itemType = ItemID.Jinbi;
+            itemType = ItemID.Coin;
             count = paySlot.priceInCoin;
         }
         else if (paySlot.priceInDiamond > 0)
         {
-            itemType = ItemID.Zuanshi;
+            itemType = ItemID.Diamond;
             count = paySlot.priceInDiamond;
         }
-        // Only Jinbi or Zuanshi reach here; ItemID.NONE is assumed not to be above zero.
+        // Only Coin or Diamond reach here; ItemID.NONE is assumed not to be above zero.
         if (itemType > 0)
         {
             // When the currency spend fails the code falls through and asks to buy the shortfall,
@@ -421,8 +421,8 @@ public class OpenEggUI : MonoBehaviour
 
     private void RefreshCurrency()
     {
-        diamondNum.text = ItemManager.instance.GetItem(ItemID.Zuanshi).Count.ToString();
-        coinNum.text = ItemManager.instance.GetItem(ItemID.Jinbi).Count.ToString();
+        diamondNum.text = ItemManager.instance.GetItem(ItemID.Diamond).Count.ToString();
+        coinNum.text = ItemManager.instance.GetItem(ItemID.Coin).Count.ToString();
     }
 
     public void ShowShop()
@@ -435,8 +435,8 @@ public class OpenEggUI : MonoBehaviour
     {
         // The cast assumes only ItemCountChangeEvent is sent under this name.
         ItemCountChangeEvent e = (ItemCountChangeEvent)evt;
-        if (e.itemId == ItemID.Jinbi
-            || e.itemId == ItemID.Zuanshi)
+        if (e.itemId == ItemID.Coin
+            || e.itemId == ItemID.Diamond)
         {
             RefreshCurrency();
         }

@@ -12,7 +12,7 @@ public class PaymentManager
 	public void StartBuyItem(int payId, int itemId, int count, CallBack_Void_BII callback)
 	{
 		Debug.Log("PaymentManager.StartBuyItem(" + payId + ", " + itemId + ", " + count + "): " + (answerPaid ? "paid" : "unpaid"));
-		if (answerPaid && (itemId == (int)ItemID.Zuanshi || itemId == (int)ItemID.Jinbi))
+		if (answerPaid && (itemId == (int)ItemID.Diamond || itemId == (int)ItemID.Coin))
 		{
 			ItemManager.instance.AddItem(itemId, count);
 		}

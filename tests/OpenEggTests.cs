@@ -76,7 +76,7 @@ public class OpenEggTests
 		List<int> before = rewards.ConvertAll(item => Items.GetItem(item.itemId).Count);
 		Program.Press("normal", 30);
 
-		Assert.Equal(240000, Items.GetItem(ItemID.Jinbi).Count);
+		Assert.Equal(240000, Items.GetItem(ItemID.Coin).Count);
 		Assert.Equal("240000", OpenEggUI.instance.coinNum.text);
 		Item reward = rewards.Find(item => item.name == Panel.petName.text);
 		Assert.Equal(before[rewards.IndexOf(reward)] + reward.Count, Items.GetItem(reward.itemId).Count);
@@ -89,14 +89,14 @@ public class OpenEggTests
 	public void ShortBalanceAsksBillingAndOpensOnlyWhenPaid()
 	{
 		Program.Open(OpenEggFrom.炮台, 101, 1101, 30, false, OpenEggParam.OpenEggReason.解锁物品);
-		Items.UseItem(ItemID.Jinbi, 250000);
+		Items.UseItem(ItemID.Coin, 250000);
 		Assert.Contains("StartBuyItem(-1, 2, 60000): unpaid", Logged(() => Program.Press("normal", 30)));
-		Assert.Equal(50000, Items.GetItem(ItemID.Jinbi).Count);
+		Assert.Equal(50000, Items.GetItem(ItemID.Coin).Count);
 		Assert.False(Shown(EggRewardUI.Name));
 
 		PaymentManager.instance.answerPaid = true;
 		Assert.Contains("StartBuyItem(-1, 2, 60000): paid", Logged(() => Program.Press("normal", 30)));
-		Assert.Equal(50000, Items.GetItem(ItemID.Jinbi).Count);
+		Assert.Equal(50000, Items.GetItem(ItemID.Coin).Count);
 		Assert.True(Shown(EggRewardUI.Name));
 
 		// A money price: the advanced egg is bought as product 2 and opens without charging again.
@@ -108,7 +108,7 @@ public class OpenEggTests
 		Assert.Equal("6  元", OpenEggUI.instance.mPaySuper.labNormal.text);
 		int fragments = Items.GetItem(1101).Count;
 		Assert.Contains("StartBuyItem(-1, " + (int)SummaryID.OpenEgg + ", 2): paid", Logged(() => Program.Press("super", 30)));
-		Assert.Equal(50000, Items.GetItem(ItemID.Jinbi).Count);
+		Assert.Equal(50000, Items.GetItem(ItemID.Coin).Count);
 		Assert.Equal(fragments + 9, Items.GetItem(1101).Count);
 	}
 
@@ -119,7 +119,7 @@ public class OpenEggTests
 		List<Item> row = OpenEggManager.Instance.GetOpenEggItem(OpenEggFrom.炮台, 101).items;
 		Program.Press("super", 30);
 
-		Assert.Equal(160000, Items.GetItem(ItemID.Jinbi).Count);
+		Assert.Equal(160000, Items.GetItem(ItemID.Coin).Count);
 		Assert.Equal(3, row.Count);
 		// 2 fragments in the row, and 7 more pad its 3 rewards to 10.
 		Assert.Equal(29, Items.GetItem(1101).Count);
@@ -153,7 +153,7 @@ public class OpenEggTests
 		Assert.False(Shown(EggRewardUI.Name));
 		Assert.False(Shown(OpenEggUI.Name));
 
-		Items.AddItem((int)ItemID.Jinbi, 280000);
+		Items.AddItem((int)ItemID.Coin, 280000);
 		Program.Open(OpenEggFrom.装备, 102, 1102, 30, false, OpenEggParam.OpenEggReason.升级物品);
 		Program.Press("super", 30);
 		Assert.True(Panel.getRewardResultPanel.activeSelf);
@@ -184,7 +184,7 @@ public class OpenEggTests
 		UIManager.instance.GetPanel(EggRewardUI.Name).GetComponent<EggRewardUI>().endPos.Add(Vector3.zero);
 		Program.Press("super", 30);
 		Program.Press("reward-close", 0);
-		Items.AddItem((int)ItemID.Jinbi, 200000);
+		Items.AddItem((int)ItemID.Coin, 200000);
 
 		// The next row brings 3 + 7 fragments: 32 held of 30.
 		Program.Open(OpenEggFrom.炮台, 101, 1101, 30, false, OpenEggParam.OpenEggReason.解锁物品);
@@ -211,7 +211,7 @@ public class OpenEggTests
 	public void ConfigLoadsReloadsFollowsTheMoneySettingAndDefaultsLoadBack()
 	{
 		OpenEggManager manager = OpenEggManager.Instance;
-		Assert.Equal((int)ItemID.Jinbi, manager.GetPrice(OpenEggFrom.NONE).normalPrice.itemId);
+		Assert.Equal((int)ItemID.Coin, manager.GetPrice(OpenEggFrom.NONE).normalPrice.itemId);
 		Assert.True(manager.ValidateOpenEggParam(OpenEggFrom.炮台, 101));
 
 		string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
@@ -223,7 +223,7 @@ public class OpenEggTests
 		File.WriteAllText(Path.Combine(folder, "payCfg.json"), "[{ \"id\": 1, \"priceInMoney\": 6 }]");
 		Application.streamingAssetsPath = folder;
 		Program.BuildScene();
-		Assert.Equal((int)ItemID.Zuanshi, manager.GetPrice(OpenEggFrom.炮台).normalPrice.itemId);
+		Assert.Equal((int)ItemID.Diamond, manager.GetPrice(OpenEggFrom.炮台).normalPrice.itemId);
 		Assert.Equal(160, manager.GetPrice(OpenEggFrom.炮台).superPrice.Count);
 
 		OpenEggItem row = new OpenEggItem();
