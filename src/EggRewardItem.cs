@@ -65,13 +65,13 @@ public class EggRewardItem : MonoBehaviour
 		// view does not keep it from an earlier show.
 		if (intro && !finish)
 		{
-			GameObject obj = Instantiate(effect1) as GameObject;
+			GameObject obj = Instantiate(effect1);
 			obj.transform.parent = effectContainer;
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
 			if (item.Level > 0)
 			{
-				GameObject obj1 = Instantiate(effect2) as GameObject;
+				GameObject obj1 = Instantiate(effect2);
 				obj1.transform.parent = effectContainer;
 				obj1.transform.localPosition = Vector3.zero;
 				obj1.transform.localScale = Vector3.one;

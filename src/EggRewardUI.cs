@@ -208,10 +208,9 @@ public class EggRewardUI : MonoBehaviour
 		// Opens 500 above the current top panel so it draws over the opening window.
 		if (instance==null ||!instance.gameObject.activeSelf)
 			UIManager.instance.ShowPanel(EggRewardUI.Name, UIManager.instance.GetTopPanelZ() + 500);
-		var ui = UIManager.instance.GetPanel(EggRewardUI.Name).GetComponent<EggRewardUI>();
 
 		// The full Reset runs on every show, so nothing of the previous show's panels stays.
-		instance.Reset(items.Count==1?true:false);
+		instance.Reset(items.Count==1);
 		instance.onCloseCallback = onCloseCallback;
 		
 		instance.isSuper = isSuper;
@@ -337,7 +336,7 @@ public class EggRewardUI : MonoBehaviour
 			else
 			{
 				//新窗
-				GameObject obj = Instantiate(EggRewardItemModel) as GameObject;
+				GameObject obj = Instantiate(EggRewardItemModel);
 				obj.name="item-"+i;
 				script = obj.GetComponent<EggRewardItem>();
 				
@@ -384,7 +383,6 @@ public class EggRewardUI : MonoBehaviour
 					closeAfterAnima = false;
 				}
 
-				Item item = ItemManager.instance.GetItem(mParam.itemId);
 				// For example, 30 required and 24 held gives 6, which the advance message shows.
 				numOfNeed = mParam.fragmentNums - fragment.Count;
 			}

@@ -116,12 +116,10 @@ public class OpenEggItem
 		// Appends without clearing, so a second call adds the entries again.
 		string[] rets = content.Split(',');
 		int size = rets.Length;
-		string tmp = "";
 		int iID = -1;
 		for (int i = 0; i < size; i++)
 		{
-			tmp = rets[i];
-			string[] d = tmp.Split('_');
+			string[] d = rets[i].Split('_');
 			if (int.TryParse(d[0], out iID))
 			{
 				// Non-numeric or non-positive ids are skipped.

@@ -264,10 +264,9 @@ public class OpenEggUI : MonoBehaviour
     {
         preType = eggType;
         //使用支付道具的方式来，非流程支付
-        int payreasonId = 0;
         // Encodes source and egg type into one id, e.g. source 2 with Advanced (1) gives 2*2+1+1 =
         // 6; every source and type pair maps to a distinct value.
-        payreasonId = (int)mOpenEggFrom * 2 + (int)eggType + 1;
+        int payreasonId = (int)mOpenEggFrom * 2 + (int)eggType + 1;
         eggId = payreasonId;
         LogSender.SaveIntentPayInfo(PayReason.OpenEgg, (int)SummaryID.OpenEgg, payreasonId, (int)mOpenEggFrom, PayPos.Shop, "");
         int count = 0;
@@ -294,8 +293,8 @@ public class OpenEggUI : MonoBehaviour
             itemType = ItemID.Diamond;
             count = paySlot.priceInDiamond;
         }
-        // Only Coin or Diamond reach here; ItemID.NONE is assumed not to be above zero.
-        if (itemType > 0)
+        // Only Coin or Diamond reach here.
+        if (itemType > ItemID.NONE)
         {
             // When the currency spend fails the code falls through and asks to buy the shortfall,
             // then retries.
@@ -316,7 +315,7 @@ public class OpenEggUI : MonoBehaviour
             else
             {
                 // Normal eggs are bought as product 1 and advanced as 2.
-                PaymentManager.instance.StartBuyItem(-1, (int)SummaryID.OpenEgg, (int)eggType == 0 ? 1 : 2, OnBuyEggResult);
+                PaymentManager.instance.StartBuyItem(-1, (int)SummaryID.OpenEgg, eggType == EggType.Normal ? 1 : 2, OnBuyEggResult);
             }
             return;
         }
