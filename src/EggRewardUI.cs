@@ -312,14 +312,14 @@ public class EggRewardUI : MonoBehaviour
 		size = items.Count;
 
 
-		// flag gates onAnimaEvent, so only multi-item shows chain item animations.
+		// isMultiReward gates onAnimaEvent, so only multi-item shows chain item animations.
 		if (items.Count > 1)
 		{
-			flag = true;
+			isMultiReward = true;
 		}
 		else
 		{
-			flag = false;
+			isMultiReward = false;
 		}
 
 		//创建宠物 -- 初始在隐藏态
@@ -553,7 +553,7 @@ public class EggRewardUI : MonoBehaviour
 		
 		Item item = ItemManager.instance.GetItem(mParam.itemId);
 		
-		Item itemInJoy = ItemManager.instance.CloneItem(item.itemId, 1);
+		Item loggedItem = ItemManager.instance.CloneItem(item.itemId, 1);
 		// 兑换对象
 		switch (mParam.reason)
 		{
@@ -571,7 +571,7 @@ public class EggRewardUI : MonoBehaviour
 			UIManager.instance.showAlertTip("已成功兑换" + item.name);
 			
 			// 上传统计
-			AldeniaManager.instance.logSender.SendCollectInfo(itemInJoy, 9);
+			AldeniaManager.instance.logSender.SendCollectInfo(loggedItem, 9);
 			break;
 		
 		case OpenEggParam.OpenEggReason.升级物品:
@@ -583,7 +583,7 @@ public class EggRewardUI : MonoBehaviour
 			UIManager.instance.showAlertTip("已成功升级" + item.name);
 			
 			// 上传统计
-			AldeniaManager.instance.logSender.SendCollectInfo(itemInJoy, -9);
+			AldeniaManager.instance.logSender.SendCollectInfo(loggedItem, -9);
 			break;
 		}
 		
@@ -591,11 +591,11 @@ public class EggRewardUI : MonoBehaviour
 		UIManager.instance.HidePanel(OpenEggUI.Name, false);
 	}
 
-	bool flag = false;
+	bool isMultiReward = false;
 
 	public void onAnimaEvent(LTAnimation target, bool intro, bool finish)
 	{
-		if (!flag)
+		if (!isMultiReward)
 			return;
 
 		if (intro && finish)

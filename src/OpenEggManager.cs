@@ -55,17 +55,17 @@ public class OpenEggManager
 	/// </summary>
 	private void LoadConfig()
 	{
-		List<OpenEggItem> tmpList = new List<OpenEggItem>();
+		List<OpenEggItem> itemList = new List<OpenEggItem>();
 		// OnCfgUpdate is the refresh callback. An empty or missing file keeps the tables already
 		// loaded.
-		FileUtil.loadConfig(OpenEggCfgName, ref tmpList, OnCfgUpdate, false);
-		if (tmpList != null && tmpList.Count > 0)
+		FileUtil.loadConfig(OpenEggCfgName, ref itemList, OnCfgUpdate, false);
+		if (itemList != null && itemList.Count > 0)
 		{
 			items.Clear();
-			int size = tmpList.Count;
+			int size = itemList.Count;
 			for (int i = 0; i < size; i++)
 			{
-				OpenEggItem item = tmpList[i];
+				OpenEggItem item = itemList[i];
 				item.Parse();
 				// 如果为始终可能值，则itemId不读取
 				if (item.itemId < 0)
@@ -87,15 +87,15 @@ public class OpenEggManager
 			}
 		}
 
-		List<OpenEggPriceCfg> tmpList2 = new List<OpenEggPriceCfg> ();
-		FileUtil.loadConfig(OpenEggPriceCfgName,ref tmpList2,OnCfgUpdate,false);
-		if (tmpList2 != null && tmpList2.Count > 0)
+		List<OpenEggPriceCfg> priceList = new List<OpenEggPriceCfg> ();
+		FileUtil.loadConfig(OpenEggPriceCfgName,ref priceList,OnCfgUpdate,false);
+		if (priceList != null && priceList.Count > 0)
 		{
 			priceMap.Clear();
-			int size = tmpList2.Count;
+			int size = priceList.Count;
 			for (int i = 0; i < size; i++)
 			{
-				OpenEggPriceCfg priceCfg = tmpList2[i];
+				OpenEggPriceCfg priceCfg = priceList[i];
 				priceCfg.Parse();
 				// Dictionary.Add throws on a duplicate type.
 				priceMap.Add(priceCfg.type,priceCfg);
